@@ -509,9 +509,9 @@ namespace SmartRoomFinder
                 return new List<string>
                 {
                     "All Locations",
-                    "--Location 1--",
-                    "--Location 2--",
-                    "--Location 3--"
+                    "EGTC",
+                    "EGHQ",
+                    "DLM"
                 };
             }
         }
@@ -1352,9 +1352,9 @@ namespace SmartRoomFinder
                 }
                 if (MeetingStartDate.Date == DateTime.Now.Date)
                 {
-                    // Hour > 17 is true from 18:00 on. Between 17:00 and 17:59 a same-day search
-                    // is still allowed.
-                    if (DateTime.Now.Hour > 17)
+                    // The day's window closes at 16:30, so from 17:00 on a same-day search is
+                    // refused.
+                    if (DateTime.Now.Hour >= 17)
                     {
                         MessageBox.Show("Current day business hours are over. Please change the meeting period accordingly.", "Scheduler Expert", MessageBoxButton.OK, MessageBoxImage.Information);
                         return null;
@@ -1398,9 +1398,9 @@ namespace SmartRoomFinder
                     }
                     catch (Exception)
                     {
-                        // Index 2 is removed regardless of which recipient failed. This matches
-                        // the placeholder added above when there was a single recipient.
-                        sItem.Recipients.Remove(2);
+                        // The recipient that failed is removed, and the one that moves into its
+                        // place is read next. The placeholder added above is index 2.
+                        sItem.Recipients.Remove(res--);
                         continue;
                     }
                     if (resource == null)
@@ -2022,29 +2022,11 @@ namespace SmartRoomFinder
                 {
                     RoomCollection = null;
                     RoomCollection = new ObservableCollection<RoomModel>();
-                    // A single selection gets a placeholder added so that the loop below, which
-                    // stops before Count, still reads index 1.
-                    if (_snd.Recipients.Count == 1)
-                    {
-                        _snd.Recipients.Add("null");
-                    }
                     for (int contactIndex = 1;
-                        contactIndex < _snd.Recipients.Count;
+                        contactIndex <= _snd.Recipients.Count;
                         contactIndex++)
                     {
-                        ExchangeUser contact;
-                        AddressEntry entry;
-                        if (_snd.Recipients.Count == 1)
-                        {
-                            // Count is never 1 at this point because of the placeholder. Index 0
-                            // is not a valid Outlook collection index.
-                            entry = _snd.Recipients[0].AddressEntry;
-                            contact = entry.GetExchangeUser();
-                        }
-                        else
-                        {
-                            contact = _snd.Recipients[contactIndex].AddressEntry.GetExchangeUser();
-                        }
+                        ExchangeUser contact = _snd.Recipients[contactIndex].AddressEntry.GetExchangeUser();
                         RoomModel model = new RoomModel
                         {
                             RoomName = contact.Name,
@@ -2180,9 +2162,9 @@ namespace SmartRoomFinder
                 }
                 if (IsSeat)
                 {
-                    // Capacity must be strictly greater than SeatCount. For example, with
-                    // SeatCount 5 a 5-seat room is excluded.
-                    if (room.SeatingCapacity == null || room.SeatingCapacity <= SeatCount)
+                    // Capacity must be at least SeatCount. For example, with SeatCount 5 a 5-seat
+                    // room is kept.
+                    if (room.SeatingCapacity == null || room.SeatingCapacity < SeatCount)
                     {
                         continue;
                     }
