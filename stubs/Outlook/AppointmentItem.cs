@@ -140,7 +140,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public string Name { get; private set; }
 
-        public bool Resolved
+        internal bool Resolved
         {
             get { return _addressEntry != null; }
         }
