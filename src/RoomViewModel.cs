@@ -69,6 +69,7 @@ namespace SmartRoomFinder
         private bool _screen;
         private bool _wifi;
         private string _roomFloor;
+        private Array _floorsCollection = new object[] { "ALL Floors", 1, 2, 3, 4, 5, 6, 7, 8 };
         private ObservableCollection<Meeting> _meetTool = new ObservableCollection<Meeting>();
         private bool _isSlotMode;
         private int _filterRoomCount;
@@ -143,9 +144,6 @@ namespace SmartRoomFinder
                 GetAllRoomList();
 
             };
-            // The completion handler is attached after the work starts. It still runs, because
-            // completion is posted through the captured synchronization context.
-            initiaBackgroundWorkerworker.RunWorkerAsync();
             initiaBackgroundWorkerworker.RunWorkerCompleted += (sender1, e1) =>
             {
                 initiaBackgroundWorkerworker.Dispose();
@@ -160,6 +158,7 @@ namespace SmartRoomFinder
                 }
                 IsOutlook = true;
             };
+            initiaBackgroundWorkerworker.RunWorkerAsync();
         }
 
         #endregion
@@ -952,11 +951,8 @@ namespace SmartRoomFinder
             {
                 _selectedRoom = value;
                 OnPropertyChange("SelectedRoom");
-                if (SelectedRoom != null && SelectedRoom.AvailableSlotsList != null && SelectedRoom.AvailableSlotsList.Count > 0)
+                if (SelectedRoom != null && SelectedRoom.AvailableSlotsList != null && SelectedRoom.AvailableSlotsList.ContainsKey(SelectedMeeting.StartTime))
                 {
-                    // Indexing by SelectedMeeting.StartTime assumes the room's slot list has an
-                    // entry for the selected meeting's day. A missing key throws
-                    // KeyNotFoundException.
                     List<Vector> slots = SelectedRoom.AvailableSlotsList[SelectedMeeting.StartTime];
                     if (slots.Count > 0)
                     {
@@ -989,10 +985,11 @@ namespace SmartRoomFinder
         {
             get
             {
-                return new object[] { "ALL Floors", 1, 2, 3, 4, 5, 6, 7, 8 };
+                return _floorsCollection;
             }
             set
             {
+                _floorsCollection = value;
                 OnPropertyChange("FloorsCollection");
             }
         }
@@ -2036,6 +2033,7 @@ namespace SmartRoomFinder
                             MobileNumber = contact.BusinessTelephoneNumber,
                             Exchange = _snd.Recipients[contactIndex].AddressEntry
                         };
+                        model.DemandInformation();
                         RoomModel data = model;
                         RoomCollection.Add(data);
                         _advancedSearchRooms = null;
