@@ -166,9 +166,9 @@ namespace SmartRoomFinder
         {
             try
             {
-                // This throws when MeetingTimes is null, for example when there are no resources.
-                // The catch then makes the whole result null.
-                var freeTimesOfDuration = tools.MeetingTimes.ToList();
+                // The common free time is read only when attendees are included. With no resources
+                // MeetingTimes is null, so this throws and the catch makes the whole result null.
+                var freeTimesOfDuration = IncludeAttendees ? tools.MeetingTimes.ToList() : null;
 
 
 
@@ -276,7 +276,7 @@ namespace SmartRoomFinder
             set
             {
                 _minutes = value;
-                OnPropertyChange("MeetingMinutes");
+                OnPropertyChange("TimeName");
             }
         }
 
@@ -316,7 +316,7 @@ namespace SmartRoomFinder
             set
             {
                 _minutes = value;
-                OnPropertyChange("MeetingMinutes");
+                OnPropertyChange("MeetingTimes");
             }
         }
 
@@ -478,10 +478,9 @@ namespace SmartRoomFinder
         {
             TimeSpan tim = TimeSpan.FromMinutes(minute);
 
-            // Only the hours and minutes of the offset are used. An offset of 1440 or more, such
-            // as a window ending at midnight, wraps onto the same date: 1440 gives 00:00 of that
-            // day.
-            DateTime converstedDateTime = new DateTime(time.Year, time.Month, time.Day, tim.Hours, tim.Minutes, 0);
+            // Seconds are dropped. An offset of 1440 or more, such as a window ending at midnight,
+            // falls on a later day: 1440 gives 00:00 of the next day.
+            DateTime converstedDateTime = new DateTime(time.Year, time.Month, time.Day, tim.Hours, tim.Minutes, 0).AddDays(tim.Days);
 
             return converstedDateTime;
         }

@@ -76,6 +76,10 @@ namespace SmartRoomFinder.Tests
             Search(false, 60, new ObservableCollection<RoomModel> { room }, Model("Ada", 7, 16.5)).Single();
 
             Assert.Equal(new[] { new System.Windows.Vector(120, 570) }, room.AvailableSlotsList[Day]);
+
+            RoomModel alone = Model("Vega", 7, 9);
+            Meeting meeting = Assert.Single(Search(false, 60, new ObservableCollection<RoomModel> { alone }));
+            Assert.Same(alone, Assert.Single(meeting.MeetingResource));
         }
 
         [Fact]

@@ -27,5 +27,14 @@ namespace SmartRoomFinder.Tests
             Assert.Equal(Day.AddHours(10.25), slot.MinEndSpanDateTime);
             Assert.Equal(Day.AddHours(10.5), slot.MaxStartSpanDateTime);
         }
+
+        [Fact]
+        public void AWindowFreeUntilMidnightEndsAtTheNextDay()
+        {
+            MeetingSlots slot = new MeetingSlots(1380, 1440, Day, 60);
+
+            Assert.Equal(Day.AddDays(1), slot.MeetingEndSpan);
+            Assert.Equal(Day.AddHours(23), slot.MaxStartSpanDateTime);
+        }
     }
 }
