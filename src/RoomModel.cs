@@ -145,7 +145,7 @@ namespace SmartRoomFinder
             set
             {
                 _mail = value;
-                OnPropertyChange("MailID");
+                OnPropertyChange("MailId");
             }
         }
 
@@ -221,7 +221,7 @@ namespace SmartRoomFinder
             set
             {
                 _wifi = value;
-                OnPropertyChange("WiFI");
+                OnPropertyChange("WiFi");
             }
         }
 
@@ -257,9 +257,14 @@ namespace SmartRoomFinder
 
                 if (seatingCapacity != null)
                 {
-                    // Takes everything after the first '-', so "Seating Capacity - 12" parses as "
-                    // 12". Text after the dash that is not a whole number makes int.Parse throw.
-                    SeatingCapacity = int.Parse(seatingCapacity.Substring(seatingCapacity.IndexOf(@"-", StringComparison.CurrentCultureIgnoreCase) + 1), CultureInfo.InvariantCulture);
+                    // Takes the first number after the first '-', or in the whole line when it has
+                    // no dash, so "Seating Capacity - 12 persons" parses as 12. A line with no
+                    // number leaves the capacity unchanged.
+                    var capacity = Regex.Match(seatingCapacity.Substring(seatingCapacity.IndexOf(@"-", StringComparison.CurrentCultureIgnoreCase) + 1), @"\d+");
+                    if (capacity.Success)
+                    {
+                        SeatingCapacity = int.Parse(capacity.Value, CultureInfo.InvariantCulture);
+                    }
                 }
 
                 //White Board
@@ -319,7 +324,7 @@ namespace SmartRoomFinder
             set
             {
                 _lan = value;
-                OnPropertyChange("LAN");
+                OnPropertyChange("Lan");
             }
 
         }
@@ -383,7 +388,7 @@ namespace SmartRoomFinder
             set
             {
                 _id = value;
-                OnPropertyChange("RoomID");
+                OnPropertyChange("RoomId");
             }
         }
     }

@@ -45,15 +45,32 @@ namespace SmartRoomFinder.Tests
             {
                 RoomResources = "Seating Capacity - 12\r\nWhite Board - Yes\r\nProjector - NA\r\nWi-Fi - Yes\r\nScreen - 55 inch\r\nFlip Chart Stand - No\r\nBooked through Outlook."
             };
+            System.Collections.Generic.List<string> changed = new System.Collections.Generic.List<string>();
+            room.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
 
             room.DemandInformation();
 
+            Assert.Contains("WiFi", changed);
             Assert.Equal(12, room.SeatingCapacity);
             Assert.Equal(" Yes", room.WhiteBoard);
             Assert.Equal(" NA", room.Projector);
             Assert.Equal(" Yes", room.WiFi);
             Assert.Equal(" 55 inch", room.Screen);
             Assert.Equal(" No", room.FlipChartStand);
+        }
+
+        [Fact]
+        public void DemandInformationReadsACapacityWithAUnitOrWithoutADash()
+        {
+            RoomModel withUnit = new RoomModel { RoomResources = "Seating Capacity - 12 persons\r\nWhite Board - Yes\r\nProjector - NA\r\nBooked through Outlook, ask the front desk for keys." };
+            RoomModel noDash = new RoomModel { RoomResources = "Seating Capacity: 8\r\nWhite Board - Yes\r\nProjector - NA\r\nBooked through Outlook, ask the front desk for the keys." };
+
+            withUnit.DemandInformation();
+            noDash.DemandInformation();
+
+            Assert.Equal(12, withUnit.SeatingCapacity);
+            Assert.Equal(8, noDash.SeatingCapacity);
+            Assert.Equal(" NA", noDash.Projector);
         }
 
         [Fact]
