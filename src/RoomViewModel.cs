@@ -120,8 +120,11 @@ namespace SmartRoomFinder
             // The item is assumed to be an AppointmentItem. Any other type gives a null reference
             // here.
             AppointmentItem item = _outlookItem as AppointmentItem;
-            _initialEndDate = MeetingEndDate = item.End;
-            _initialStartDate = MeetingStartDate = item.Start;
+            // The initial dates are set first, as the setters fall back to them for a past time.
+            _initialEndDate = item.End;
+            _initialStartDate = item.Start;
+            MeetingEndDate = _initialEndDate;
+            MeetingStartDate = _initialStartDate;
             MeetingDuration = GetMeetingDurationString(MeetingEndDate - MeetingStartDate);
             Thread thrTimer = new Thread(InitialRendering, 0)
             {
@@ -1117,9 +1120,14 @@ namespace SmartRoomFinder
                 {
                     MeetingTools = new ObservableCollection<Meeting>();
                 }
+                if (args.Error != null)
+                {
+                    ResultMessage = "The search failed: " + args.Error.Message;
+                    IsRoomAvailable = false;
+                }
                 // "Break" marks that ExpertSearch stopped on a validation message, so no result
                 // text is shown.
-                if (args.Result != null && args.Result.ToString() != "Break")
+                else if (args.Result != null && args.Result.ToString() != "Break")
                 {
                     IEnumerable<Meeting> result = args.Result as IEnumerable<Meeting>;
                     if (result != null && result.Count() > 0)
@@ -1262,6 +1270,9 @@ namespace SmartRoomFinder
             }
             catch (Exception)
             {
+                // A failed day ends the search, and the error reaches ScheduleResource rather
+                // than the days found so far being shown as the whole result.
+                throw;
             }
             return meetingCollection;
         }
@@ -1416,9 +1427,10 @@ namespace SmartRoomFinder
             {
                 AsyncMove = true;
                 ns.Logoff();
+                // A failed search stops here rather than going on with an earlier ExpertView.
+                // ScheduleResource treats null as "Break".
+                return null;
             }
-            // On an exception ExpertView keeps its previous value, which may be null.
-            // ScheduleResource then treats null as "Break".
             return ExpertView;
         }
         /// <summary>
@@ -1689,15 +1701,21 @@ namespace SmartRoomFinder
                     {
                         AsyncMove = true;
                         SearchCancel = false;
+                        throw;
                     }
                 };
                 worker.RunWorkerCompleted += (snder, args) =>
                 {
                     SearchBetween = string.Concat(MeetingStartDate.ToShortDateString(), " To ", MeetingEndDate.ToShortDateString());
 
+                    if (args.Error != null)
+                    {
+                        ResultMessage = "The search failed: " + args.Error.Message;
+                        IsRoomAvailable = false;
+                    }
                     // On cancel, no meeting or result message is produced, and the view stays
                     // empty.
-                    if (!SearchCancel)
+                    else if (!SearchCancel)
                     {
                         AsyncMove = true;
                         SearchCancel = false;
