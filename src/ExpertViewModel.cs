@@ -57,7 +57,7 @@ namespace SmartRoomFinder
         private MeetingTool GetResourceTime(TimeSpan ts)
         {
             MeetingTool timesAvailable = new MeetingTool();
-            List<int> freeZeroEnums = null;
+            List<int> commonFreeMinutes = null;
 
 
             List<int> freeBusyInfoList;
@@ -87,22 +87,22 @@ namespace SmartRoomFinder
                 r.ResourceFreeInfo = freeBusyInfoList;
 
 
-                // freeZeroEnums is null only before the first resource. That first resource seeds
-                // the set, and each later one narrows it.
-                if (freeZeroEnums != null)
+                // commonFreeMinutes is null only before the first resource. That first resource
+                // seeds the set, and each later one narrows it.
+                if (commonFreeMinutes != null)
                 {
-                    freeZeroEnums = freeZeroEnums.Intersect(r.ResourceFreeInfo).ToList();
-                    if (freeZeroEnums.Count < 1)
+                    commonFreeMinutes = commonFreeMinutes.Intersect(r.ResourceFreeInfo).ToList();
+                    if (commonFreeMinutes.Count < 1)
                         break;
                 }
                 else
                 {
-                    freeZeroEnums = r.ResourceFreeInfo.ToList();
+                    commonFreeMinutes = r.ResourceFreeInfo.ToList();
                 }
             }
-            if (freeZeroEnums != null)
+            if (commonFreeMinutes != null)
             {
-                timesAvailable.MeetingTimes = freeZeroEnums;
+                timesAvailable.MeetingTimes = commonFreeMinutes;
             }
             return timesAvailable;
         }
@@ -142,18 +142,17 @@ namespace SmartRoomFinder
 
                 var slotofEvents = new List<System.Windows.Vector>();
                 var orderedsets = groupSets.ToList();
-                var conver = 0;
-                foreach (var VARIABLE in orderedsets)
+                foreach (var run in orderedsets)
                 {
-                    var minutes = VARIABLE.First();
+                    var minutes = run.First();
                     // The end is exclusive. The run {3,4,5} becomes (3, 6), a length of 3.
-                    var maxMMinutes = VARIABLE.Count() + minutes;
+                    var maxMinutes = run.Count() + minutes;
 
                     // A run exactly as long as the meeting is still kept.
-                    if (maxMMinutes - minutes < totalMinutes)
+                    if (maxMinutes - minutes < totalMinutes)
                         continue;
 
-                    slotofEvents.Add(new System.Windows.Vector(minutes, maxMMinutes));
+                    slotofEvents.Add(new System.Windows.Vector(minutes, maxMinutes));
                 }
                 model.AvailableSlotsList.Add(stdate, slotofEvents);
             }
@@ -220,7 +219,7 @@ namespace SmartRoomFinder
                     availablerooms.Add(r);
                 }
 
-                var getAllMeeting = new ObservableCollection<Meeting>
+                return new ObservableCollection<Meeting>
                                         {
                                             new Meeting
                                                 {
@@ -231,8 +230,6 @@ namespace SmartRoomFinder
 
 
                                         };
-
-                return getAllMeeting;
             }
             catch (Exception)
             {
@@ -268,14 +265,14 @@ namespace SmartRoomFinder
             }
         }
 
-        private string _minutes;
+        private string _timeName;
 
         public string TimeName
         {
-            get { return _minutes; }
+            get { return _timeName; }
             set
             {
-                _minutes = value;
+                _timeName = value;
                 OnPropertyChange("TimeName");
             }
         }
@@ -308,14 +305,14 @@ namespace SmartRoomFinder
     /// </summary>
     public class MeetingTool : INotifyPropertyChanged
     {
-        private IEnumerable<int> _minutes;
+        private IEnumerable<int> _meetingTimes;
 
         public IEnumerable<int> MeetingTimes
         {
-            get { return _minutes; }
+            get { return _meetingTimes; }
             set
             {
-                _minutes = value;
+                _meetingTimes = value;
                 OnPropertyChange("MeetingTimes");
             }
         }
@@ -350,13 +347,13 @@ namespace SmartRoomFinder
     /// </summary>
     public class MeetingSlots : INotifyPropertyChanged
     {
-        public MeetingSlots(double starttime, double endtime, DateTime statDateTime, double duration)
+        public MeetingSlots(double starttime, double endtime, DateTime startDateTime, double duration)
         {
             // Duration must be set first. The span setters below read it to derive
             // MinEndSpanDateTime and MaxStartSpanDateTime.
             Duration = duration;
-            MeetingStartSpan = ConvertTimeSpan(starttime, statDateTime);
-            MeetingEndSpan = ConvertTimeSpan(endtime, statDateTime);
+            MeetingStartSpan = ConvertTimeSpan(starttime, startDateTime);
+            MeetingEndSpan = ConvertTimeSpan(endtime, startDateTime);
             SlotName = SlotNameConversion(MeetingStartSpan) + " - " +
                        SlotNameConversion(MeetingEndSpan);
 
@@ -417,72 +414,70 @@ namespace SmartRoomFinder
             SelectedMeetingDurationDateTime = GetMeetingDurationString(SelectedMaxSpanTime - SelectedMinSpanTime);
         }
 
-        private DateTime _selectedminSpanDateTime;
+        private DateTime _selectedMinSpanTime;
 
         public DateTime SelectedMinSpanTime
         {
-            get { return _selectedminSpanDateTime; }
+            get { return _selectedMinSpanTime; }
             set
             {
-                _selectedminSpanDateTime = value;
+                _selectedMinSpanTime = value;
 
                 OnPropertyChange("SelectedMinSpanTime");
                 // This is the earliest end the user may pick, so at least Duration minutes follow
                 // the chosen start.
-                MinEndSpanDateTime = _selectedminSpanDateTime.AddMinutes(Duration);
+                MinEndSpanDateTime = _selectedMinSpanTime.AddMinutes(Duration);
                 UpdateDuration();
             }
         }
 
-        private DateTime _selectedmaxSpanDateTime;
+        private DateTime _selectedMaxSpanTime;
 
         public DateTime SelectedMaxSpanTime
         {
-            get { return _selectedmaxSpanDateTime; }
+            get { return _selectedMaxSpanTime; }
             set
             {
-                _selectedmaxSpanDateTime = value;
+                _selectedMaxSpanTime = value;
 
                 OnPropertyChange("SelectedMaxSpanTime");
                 // This is the latest start the user may pick. The TimeSpan takes whole minutes, so
                 // fractional minutes are cut off.
-                MaxStartSpanDateTime = _selectedmaxSpanDateTime.Subtract(new TimeSpan(0, 0, (int)Duration, 0));
+                MaxStartSpanDateTime = _selectedMaxSpanTime.Subtract(new TimeSpan(0, 0, (int)Duration, 0));
                 UpdateDuration();
             }
         }
 
         private string GetMeetingDurationString(TimeSpan time)
         {
-            string ss = null;
+            string durationText = null;
 
             // Zero parts are skipped. A zero span returns null rather than an empty string.
             if (time.Days > 0)
             {
-                ss += time.Days + " Day(s) ";
+                durationText += time.Days + " Day(s) ";
             }
 
             if (time.Hours > 0)
             {
-                ss += time.Hours + " hr ";
+                durationText += time.Hours + " hr ";
             }
 
             if (time.Minutes > 0)
             {
-                ss += time.Minutes + " Min";
+                durationText += time.Minutes + " Min";
             }
 
-            return ss;
+            return durationText;
         }
 
         private static DateTime ConvertTimeSpan(double minute, DateTime time)
         {
-            TimeSpan tim = TimeSpan.FromMinutes(minute);
+            TimeSpan offset = TimeSpan.FromMinutes(minute);
 
             // Seconds are dropped. An offset of 1440 or more, such as a window ending at midnight,
             // falls on a later day: 1440 gives 00:00 of the next day.
-            DateTime converstedDateTime = new DateTime(time.Year, time.Month, time.Day, tim.Hours, tim.Minutes, 0).AddDays(tim.Days);
-
-            return converstedDateTime;
+            return new DateTime(time.Year, time.Month, time.Day, offset.Hours, offset.Minutes, 0).AddDays(offset.Days);
         }
 
         private string SlotNameConversion(DateTime span)
@@ -490,41 +485,41 @@ namespace SmartRoomFinder
             return span.ToString("hh:mm tt");
         }
 
-        private DateTime _minTimeSpan;
+        private DateTime _meetingStartSpan;
 
         public DateTime MeetingStartSpan
         {
-            get { return _minTimeSpan; }
+            get { return _meetingStartSpan; }
             set
             {
-                _minTimeSpan = value;
+                _meetingStartSpan = value;
                 OnPropertyChange("MeetingStartSpan");
                 MinEndSpanDateTime = MeetingStartSpan.AddMinutes(Duration);
             }
         }
 
-        private DateTime _maxTimeSpan;
+        private DateTime _meetingEndSpan;
 
         public DateTime MeetingEndSpan
         {
-            get { return _maxTimeSpan; }
+            get { return _meetingEndSpan; }
             set
             {
-                _maxTimeSpan = value;
+                _meetingEndSpan = value;
                 OnPropertyChange("MeetingEndSpan");
                 MaxStartSpanDateTime = MeetingEndSpan.Subtract(new TimeSpan(0, 0, (int)Duration, 0));
             }
         }
 
 
-        private string _slotsName;
+        private string _slotName;
 
         public string SlotName
         {
-            get { return _slotsName; }
+            get { return _slotName; }
             set
             {
-                _slotsName = value;
+                _slotName = value;
                 OnPropertyChange("SlotName");
             }
         }
