@@ -17,26 +17,26 @@ namespace SmartRoomFinder
     {
         public bool IsCurrentDate { get; set; }
 
-        private MeetingSlots _selecSlots;
+        private MeetingSlots _selectedMeetingSlots;
 
         public MeetingSlots SelectedMeetingSlots
         {
-            get { return _selecSlots; }
+            get { return _selectedMeetingSlots; }
             set
             {
-                _selecSlots = value;
+                _selectedMeetingSlots = value;
                 OnPropertyChange("SelectedMeetingSlots");
             }
         }
 
-        private ObservableCollection<MeetingSlots> _availableFreeSlotSpans;
+        private ObservableCollection<MeetingSlots> _availableFreeSlots;
 
         public ObservableCollection<MeetingSlots> AvailableFreeSlots
         {
-            get { return _availableFreeSlotSpans ?? (_availableFreeSlotSpans = new ObservableCollection<MeetingSlots>()); }
+            get { return _availableFreeSlots ?? (_availableFreeSlots = new ObservableCollection<MeetingSlots>()); }
             set
             {
-                _availableFreeSlotSpans = value;
+                _availableFreeSlots = value;
                 OnPropertyChange("AvailableFreeSlots");
             }
         }
@@ -328,18 +328,18 @@ namespace SmartRoomFinder
             }
 
         }
-        private string _powerSocker;
+        private string _powerSocket;
 
         public string PowerSocket
         {
             get
             {
-                return _powerSocker;
+                return _powerSocket;
             }
 
             set
             {
-                _powerSocker = value;
+                _powerSocket = value;
                 OnPropertyChange("PowerSocket");
             }
 
