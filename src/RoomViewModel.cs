@@ -23,7 +23,7 @@ namespace SmartRoomFinder
     {
         #region Fields
 
-        private readonly ObservableCollection<RoomModel> AllRoomCollection = new ObservableCollection<RoomModel>();
+        private readonly ObservableCollection<RoomModel> _allRoomCollection = new ObservableCollection<RoomModel>();
         private SelectNamesDialog _snd;
         private AddressLists _addList;
         private object _outlookItem;
@@ -38,17 +38,17 @@ namespace SmartRoomFinder
         private string _resultMsg;
         private bool _expertMode;
         private bool _enableResult;
-        private bool _attendess = true;
+        private bool _includeAttendees = true;
         private string _between;
         private int _hour;
         private int _min = 30;
-        private bool _isstatus;
-        private bool _checked;
+        private bool _isStatusBar;
+        private bool _isOutlook;
         private Meeting _meeting;
         private string _duration;
         private ExpertViewModel _expert;
         private string _selectedLocation;
-        private bool _roomName;
+        private bool _isRoomName;
         private bool _advanced;
         private bool _roomAvailable = true;
         private volatile bool _cancel;
@@ -61,9 +61,9 @@ namespace SmartRoomFinder
         private string _textfilterColor = "Black";
         private int _floorIndex;
         private bool _isInternal = true;
-        private bool _isFiltered;
-        private bool _seatIs;
-        private bool _proectorIs;
+        private bool _detailsLoaded;
+        private bool _isSeat;
+        private bool _isProjector;
         private bool _whiteBoard;
         private bool _flipChart;
         private bool _screen;
@@ -74,7 +74,7 @@ namespace SmartRoomFinder
         private bool _isSlotMode;
         private int _filterRoomCount;
         private int _availableRoomCount;
-        private int _statusRom = 1;
+        private int _statusRow = 1;
         private ICollectionView _availableRoom;
         private RoomModel _selectedRoom;
         private ObservableCollection<RoomModel> _advancedSearchRooms;
@@ -83,16 +83,16 @@ namespace SmartRoomFinder
         private string _searchText;
         private int _locationindex = -1;
         private string _selection = "Location";
-        private string OrganiserName;
-        private AddressEntry organizerAddressEntry;
+        private string _organiserName;
+        private AddressEntry _organizerAddressEntry;
         private ICommand _resetRoom;
         private ICommand _scheduleCommand;
         private ICommand _filterCommand;
         private ICommand _bookCommand;
         private ICommand _directCommand;
-        private ICommand _SearchRoomCommand;
+        private ICommand _searchRoomCommand;
         private ICommand _cancelSearchCommand;
-        private BackgroundWorker worker;
+        private BackgroundWorker _worker;
         #endregion
 
         #region Constructor
@@ -224,10 +224,10 @@ namespace SmartRoomFinder
         /// </summary>
         public bool IncludeAttendees
         {
-            get { return _attendess; }
+            get { return _includeAttendees; }
             set
             {
-                _attendess = value;
+                _includeAttendees = value;
                 this.OnPropertyChange("IncludeAttendees");
             }
         }
@@ -403,10 +403,10 @@ namespace SmartRoomFinder
         /// </summary>
         public bool IsStatusBar
         {
-            get { return _isstatus; }
+            get { return _isStatusBar; }
             set
             {
-                _isstatus = value;
+                _isStatusBar = value;
                 OnPropertyChange("IsStatusBar");
             }
         }
@@ -416,10 +416,10 @@ namespace SmartRoomFinder
         /// </summary>
         public bool IsOutlook
         {
-            get { return _checked; }
+            get { return _isOutlook; }
             set
             {
-                _checked = value;
+                _isOutlook = value;
                 OnPropertyChange("IsOutlook");
             }
         }
@@ -543,10 +543,10 @@ namespace SmartRoomFinder
         /// </summary>
         public int StatusRow
         {
-            get { return this._statusRom; }
+            get { return this._statusRow; }
             set
             {
-                this._statusRom = value;
+                this._statusRow = value;
                 OnPropertyChange("StatusRow");
             }
         }
@@ -555,10 +555,10 @@ namespace SmartRoomFinder
         /// </summary>
         public bool IsRoomName
         {
-            get { return this._roomName; }
+            get { return this._isRoomName; }
             set
             {
-                _roomName = value;
+                _isRoomName = value;
                 OnPropertyChange("IsRoomName");
             }
         }
@@ -760,10 +760,10 @@ namespace SmartRoomFinder
         /// </summary>
         public bool IsSeat
         {
-            get { return _seatIs; }
+            get { return _isSeat; }
             set
             {
-                _seatIs = value;
+                _isSeat = value;
                 OnPropertyChange("IsSeat");
                 if (value)
                 {
@@ -776,10 +776,10 @@ namespace SmartRoomFinder
         /// </summary>
         public bool IsProjector
         {
-            get { return _proectorIs; }
+            get { return _isProjector; }
             set
             {
-                _proectorIs = value;
+                _isProjector = value;
                 OnPropertyChange("IsProjector");
                 if (value)
                 {
@@ -1086,8 +1086,8 @@ namespace SmartRoomFinder
         private void ScheduleResource()
         {
             AppointmentItem sItem = (AppointmentItem)_outlookItem;
-            organizerAddressEntry = sItem.GetOrganizer();
-            OrganiserName = organizerAddressEntry.Name;
+            _organizerAddressEntry = sItem.GetOrganizer();
+            _organiserName = _organizerAddressEntry.Name;
             SearchBetween = string.Empty;
             MeetingTools = null;
             BackgroundWorker worker = new BackgroundWorker();
@@ -1398,7 +1398,7 @@ namespace SmartRoomFinder
                         // inclusion and Exclude Me are on.
                         if (IncludeAttendees && ExcludeMe)
                         {
-                            if (resource.RoomName == OrganiserName)
+                            if (resource.RoomName == _organiserName)
                             {
                                 continue;
                             }
@@ -1600,7 +1600,7 @@ namespace SmartRoomFinder
         /// </summary>
         public ICommand SearchRoomCommand
         {
-            get { return _SearchRoomCommand ?? (_SearchRoomCommand = new RelayCommand(ExecuteSearch)); }
+            get { return _searchRoomCommand ?? (_searchRoomCommand = new RelayCommand(ExecuteSearch)); }
         }
         /// <summary>
         /// Search for the list of rooms in Column View (Normal View in Expert)
@@ -1851,10 +1851,10 @@ namespace SmartRoomFinder
         {
             FilteredRoomCount = RoomCollection.Count;
             AvailableRoomCount = 0;
-            worker.DoWork -= new DoWorkEventHandler(worker_DoWork);
-            worker.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
-            worker.Dispose();
-            worker = null;
+            _worker.DoWork -= new DoWorkEventHandler(worker_DoWork);
+            _worker.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
+            _worker.Dispose();
+            _worker = null;
         }
 
         /// <summary>
@@ -1863,7 +1863,7 @@ namespace SmartRoomFinder
         private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
             FloorsCollection = new object[] { "ALL Floors", 1, 2, 3, 4, 5, 6, 7, 8 };
-            ICollectionView v = CollectionViewSource.GetDefaultView(AllRoomCollection);
+            ICollectionView v = CollectionViewSource.GetDefaultView(_allRoomCollection);
             v.Filter = null;
             // These keys are matched exactly. Any other value, including "All Locations", leaves
             // the view unfiltered but offers only "ALL Floors".
@@ -1970,7 +1970,7 @@ namespace SmartRoomFinder
         /// </summary>
         private void GetTextFilter()
         {
-            ICollectionView availableRooms = CollectionViewSource.GetDefaultView(AllRoomCollection);
+            ICollectionView availableRooms = CollectionViewSource.GetDefaultView(_allRoomCollection);
             availableRooms.Filter = FilterText;
             RoomCollection = null;
             RoomCollection = new ObservableCollection<RoomModel>();
@@ -2010,7 +2010,7 @@ namespace SmartRoomFinder
         {
             RoomCollection = null;
             RoomCollection = new ObservableCollection<RoomModel>();
-            foreach (RoomModel room in AllRoomCollection)
+            foreach (RoomModel room in _allRoomCollection)
             {
                 RoomCollection.Add(room);
             }
@@ -2071,14 +2071,14 @@ namespace SmartRoomFinder
         {
             // Room details are fetched from the server only once per view model, the first time
             // any equipment filter or search needs them.
-            if (!_isFiltered)
+            if (!_detailsLoaded)
             {
                 AsyncMove = false;
-                foreach (RoomModel room in AllRoomCollection)
+                foreach (RoomModel room in _allRoomCollection)
                 {
                     room.DemandInformation();
                 }
-                _isFiltered = true;
+                _detailsLoaded = true;
             }
 
             AsyncMove = true;
@@ -2112,7 +2112,7 @@ namespace SmartRoomFinder
                     break;
                 }
                 RoomCollection.Clear();
-                AllRoomCollection.Clear();
+                _allRoomCollection.Clear();
                 // The query is evaluated lazily, so each PrepareRoom call to Exchange happens
                 // inside the foreach. If it fails partway, the rooms added up to that point are
                 // kept.
@@ -2120,7 +2120,7 @@ namespace SmartRoomFinder
                 foreach (var item in roomcollection)
                 {
                     RoomCollection.Add(item);
-                    AllRoomCollection.Add(item);
+                    _allRoomCollection.Add(item);
                 }
             }
             catch (Exception)
@@ -2230,10 +2230,10 @@ namespace SmartRoomFinder
             // reset first. The worker then rebuilds RoomCollection.
             FloorIndex = 0;
             IsOutlook = true;
-            worker = new BackgroundWorker();
-            worker.DoWork += new DoWorkEventHandler(worker_DoWork);
-            worker.RunWorkerAsync();
-            worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
+            _worker = new BackgroundWorker();
+            _worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+            _worker.RunWorkerAsync();
+            _worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
         }
 
         /// <summary>
@@ -2341,10 +2341,10 @@ namespace SmartRoomFinder
         {
             if (disposing)
             {
-                if (worker != null)
+                if (_worker != null)
                 {
-                    worker.Dispose();
-                    worker = null;
+                    _worker.Dispose();
+                    _worker = null;
                 }
                 RoomCollection = null;
                 _outlookItem = null;
