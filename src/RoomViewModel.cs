@@ -108,13 +108,13 @@ namespace SmartRoomFinder
             _snd = snd;
             _addList = addList;
             _outlookItem = outlookItem;
-            InitialzeComponents();
+            InitializeComponents();
         }
 
         /// <summary>
         /// Initialize the components
         /// </summary>
-        private void InitialzeComponents()
+        private void InitializeComponents()
         {
             AsyncMove = false;
             // The item is assumed to be an AppointmentItem. Any other type gives a null reference
@@ -126,12 +126,12 @@ namespace SmartRoomFinder
             MeetingEndDate = _initialEndDate;
             MeetingStartDate = _initialStartDate;
             MeetingDuration = GetMeetingDurationString(MeetingEndDate - MeetingStartDate);
-            Thread thrTimer = new Thread(InitialRendering, 0)
+            Thread initialThread = new Thread(InitialRendering, 0)
             {
                 Priority = ThreadPriority.Normal,
                 IsBackground = true
             };
-            thrTimer.Start();
+            initialThread.Start();
         }
 
         /// <summary>
@@ -139,18 +139,18 @@ namespace SmartRoomFinder
         /// </summary>
         private void InitialRendering()
         {
-            BackgroundWorker initiaBackgroundWorkerworker = new BackgroundWorker();
-            initiaBackgroundWorkerworker.DoWork += (sender, e) =>
+            BackgroundWorker initialWorker = new BackgroundWorker();
+            initialWorker.DoWork += (sender, e) =>
             {
                 RoomCollection = null;
                 this.RoomCollection = new ObservableCollection<RoomModel>();
                 GetAllRoomList();
 
             };
-            initiaBackgroundWorkerworker.RunWorkerCompleted += (sender1, e1) =>
+            initialWorker.RunWorkerCompleted += (sender1, e1) =>
             {
-                initiaBackgroundWorkerworker.Dispose();
-                initiaBackgroundWorkerworker = null;
+                initialWorker.Dispose();
+                initialWorker = null;
                 AsyncMove = true;
                 // LocationIndex changes only after the room list has loaded, so the UI selects a
                 // location once data exists.
@@ -161,7 +161,7 @@ namespace SmartRoomFinder
                 }
                 IsOutlook = true;
             };
-            initiaBackgroundWorkerworker.RunWorkerAsync();
+            initialWorker.RunWorkerAsync();
         }
 
         #endregion
@@ -241,7 +241,7 @@ namespace SmartRoomFinder
             set
             {
                 _resultMsg = value;
-                resetColor();
+                ResetColor();
                 // The text must match exactly what the search routines assign. That match is the
                 // only trigger for the red highlight.
                 if (value == "Please check your search criteria")
@@ -254,7 +254,7 @@ namespace SmartRoomFinder
         /// <summary>
         /// Set result Font Color
         /// </summary>
-        private void resetColor()
+        private void ResetColor()
         {
             OutlookColor = "Black";
             LocationColor = "Black";
@@ -533,7 +533,7 @@ namespace SmartRoomFinder
                 this.OnPropertyChange("SelectedLocation");
                 if (value != null)
                 {
-                    GetEgtcList();
+                    GetLocationList();
                 }
             }
         }
@@ -751,7 +751,7 @@ namespace SmartRoomFinder
             {
                 _roomAvailable = value;
                 OnPropertyChange("IsRoomAvailable");
-                resetColor();
+                ResetColor();
             }
         }
 
@@ -1094,7 +1094,7 @@ namespace SmartRoomFinder
             worker.WorkerSupportsCancellation = true;
             worker.WorkerReportsProgress = true;
             AsyncMove = false;
-            worker.DoWork += (Sender, e) =>
+            worker.DoWork += (sender, e) =>
             {
 
                 object result = ExpertSearch();
@@ -1110,7 +1110,7 @@ namespace SmartRoomFinder
                     e.Result = ExecuteExpertProcess(days, MeetingStartDate);
                 }
             };
-            worker.RunWorkerCompleted += (snder, args) =>
+            worker.RunWorkerCompleted += (sender, args) =>
             {
                 SearchBetween = string.Concat(MeetingStartDate.ToShortDateString(), " To ", MeetingEndDate.ToShortDateString());
 
@@ -1225,10 +1225,10 @@ namespace SmartRoomFinder
         internal ObservableCollection<Meeting> ExecuteExpertProcess(int howmanydays, DateTime startdate)
         {
             int currindex = 0;
-            // Each day's slice of the free/busy string is 480 * 3 = 1440 characters, one per
+            // Each day's slice of the free/busy string is 24 * 60 = 1440 characters, one per
             // minute of a 24-hour day. Day i therefore starts at offset i * 1440, so a 14-day
             // window reads offsets 0 to 20160 plus one more day.
-            const int EndIndex = 480 * 3;
+            const int MinutesPerDay = 24 * 60;
             // The loop runs from 0 to howmanydays inclusive. A span of 14 days therefore examines
             // 15 calendar days, and a span of 0 days (same-day start and end) still examines one
             // day.
@@ -1238,15 +1238,15 @@ namespace SmartRoomFinder
             {
                 for (int i = 0; i <= howmanydays; i++)
                 {
-                    // This must run before ValidateIndexandLength. That method cuts the
+                    // This must run before ValidateIndexAndLength. That method cuts the
                     // business-hours window out of the per-day FreeBusyInfo set here, not out of
                     // ParentFreeBusyInfo.
-                    UpdateFreeBusyInfo(currindex, EndIndex);
+                    UpdateFreeBusyInfo(currindex, MinutesPerDay);
                     // The offset advances even for skipped weekend days, so later days still line
                     // up with their position in the parent string.
-                    currindex += EndIndex;
-                    int[] valid = ValidateIndexandLength(startdate);
-                    ObservableCollection<Meeting> meeting = ExpertView.GetAllAvailableRoom(valid[0], valid[1], new TimeSpan(DurationHour, DurationMin, 0), startdate);
+                    currindex += MinutesPerDay;
+                    int[] window = ValidateIndexAndLength(startdate);
+                    ObservableCollection<Meeting> meeting = ExpertView.GetAllAvailableRoom(window[0], window[1], new TimeSpan(DurationHour, DurationMin, 0), startdate);
                     // Friday and Saturday are treated as the weekend. The availability for those
                     // days is still computed above; it is only discarded when IncludeWeekEnds is
                     // off.
@@ -1281,7 +1281,7 @@ namespace SmartRoomFinder
         /// </summary>
         /// <param name="meetingDate"></param>
         /// <returns></returns>
-        private int[] ValidateIndexandLength(DateTime meetingDate)
+        private int[] ValidateIndexAndLength(DateTime meetingDate)
         {
             // The window is measured in minutes from midnight. 420 is 07:00, and 420 + 570 = 990
             // is 16:30.
@@ -1652,7 +1652,7 @@ namespace SmartRoomFinder
                 BackgroundWorker worker = new BackgroundWorker();
                 worker.WorkerSupportsCancellation = true;
                 worker.WorkerReportsProgress = true;
-                worker.DoWork += (Sender, e) =>
+                worker.DoWork += (sender, e) =>
                 {
                     try
                     {
@@ -1704,7 +1704,7 @@ namespace SmartRoomFinder
                         throw;
                     }
                 };
-                worker.RunWorkerCompleted += (snder, args) =>
+                worker.RunWorkerCompleted += (sender, args) =>
                 {
                     SearchBetween = string.Concat(MeetingStartDate.ToShortDateString(), " To ", MeetingEndDate.ToShortDateString());
 
@@ -1728,7 +1728,7 @@ namespace SmartRoomFinder
                         };
                         // The count before filtering tells "no free rooms" apart from "free rooms
                         // lacking the requested equipment".
-                        int resButTotal = meeting.MeetingResource.Count;
+                        int unfilteredCount = meeting.MeetingResource.Count;
                         meeting.MeetingResource = GetRoomFiltered(meeting.MeetingResource);
                         if (meeting.MeetingResource.Count > 0)
                         {
@@ -1741,7 +1741,7 @@ namespace SmartRoomFinder
                         SelectedMeeting = meeting;
                         if (MeetingTools.Count < 1)
                         {
-                            if (resButTotal >= 1)
+                            if (unfilteredCount >= 1)
                             {
                                 ResultMessage = " Rooms are available in your search criteria, but some of the selected features are missing like Projector etc... You can use Expert Mode to find next availability.";
                             }
@@ -1777,8 +1777,8 @@ namespace SmartRoomFinder
             double multipleDate = (MeetingEndDate - MeetingStartDate).TotalDays;
             if (multipleDate > 1)
             {
-                MessageBoxResult MessageBoxResult = MessageBox.Show("Selected Meeting Duration is more than one day, Do you want to continue ?", "Smart Meeting Scheduler", MessageBoxButton.YesNo);
-                if (MessageBoxResult == MessageBoxResult.No)
+                MessageBoxResult result = MessageBox.Show("Selected Meeting Duration is more than one day, Do you want to continue ?", "Smart Meeting Scheduler", MessageBoxButton.YesNo);
+                if (result == MessageBoxResult.No)
                 {
                     return true;
                 }
@@ -1870,7 +1870,7 @@ namespace SmartRoomFinder
             if (SelectedLocation == "EGTC")
             {
                 FloorsCollection = new object[] { "ALL Floors", 1, 2, 3, 4, 5, };
-                v.Filter = AddressFilter;
+                v.Filter = AddressFilterEgtc;
             }
             else if (SelectedLocation == "EGHQ")
             {
@@ -1905,18 +1905,18 @@ namespace SmartRoomFinder
         /// <returns>True is available</returns>
         private bool FloorFilter(object data)
         {
-            string temp = string.Empty;
+            string ordinalWord = string.Empty;
             // RoomFloor must be a numeric floor here. GetFloorList runs only when the value is not
             // "ALL Floors".
             int floor = int.Parse(this.RoomFloor, CultureInfo.InvariantCulture);
             if (data == null) return false;
             // Only floors 1 to 10 add an ordinal word such as "first". Matching is case-sensitive
-            // against the address, and convertrealWord adds forms such as "3rd".
+            // against the address, and GetOrdinal adds forms such as "3rd".
             if (floor > 0 && floor < 11)
             {
-                temp += _ones[floor - 1];
+                ordinalWord += _ones[floor - 1];
             }
-            string[] floorStr = new string[] { convertrealWord(floor), temp };
+            string[] floorStr = new string[] { GetOrdinal(floor), ordinalWord };
             RoomModel model = data as RoomModel;
             if (model.Address.Length == 0)
             {
@@ -1929,7 +1929,7 @@ namespace SmartRoomFinder
         /// </summary>
         /// <param name="data"> requires RoomModel object </param>
         /// <returns>True is available</returns>
-        private bool AddressFilter(object data)
+        private bool AddressFilterEgtc(object data)
         {
             if (data == null) return false;
             RoomModel model = data as RoomModel;
@@ -2116,7 +2116,7 @@ namespace SmartRoomFinder
                 // The query is evaluated lazily, so each PrepareRoom call to Exchange happens
                 // inside the foreach. If it fails partway, the rooms added up to that point are
                 // kept.
-                IEnumerable<RoomModel> roomcollection = _snd.InitialAddressList.AddressEntries.Cast<AddressEntry>().Select(contact1 => PrepareRoom(contact1)).Where(model => model != null);
+                IEnumerable<RoomModel> roomcollection = _snd.InitialAddressList.AddressEntries.Cast<AddressEntry>().Select(entry => PrepareRoom(entry)).Where(model => model != null);
                 foreach (var item in roomcollection)
                 {
                     RoomCollection.Add(item);
@@ -2192,21 +2192,21 @@ namespace SmartRoomFinder
         /// <summary>
         /// Prepares the room.
         /// </summary>
-        /// <param name="contact1"></param>
+        /// <param name="entry"></param>
         /// <returns></returns>
-        public RoomModel PrepareRoom(AddressEntry contact1)
+        public RoomModel PrepareRoom(AddressEntry entry)
         {
-            if (contact1 == null)
+            if (entry == null)
             {
                 return null;
             }
-            else if (contact1.Name.Contains("Hot Desk"))
+            else if (entry.Name.Contains("Hot Desk"))
             {
                 return null;
             }
             else
             {
-                ExchangeUser contact = contact1.GetExchangeUser();
+                ExchangeUser contact = entry.GetExchangeUser();
                 if (contact == null)
                 {
                     return null;
@@ -2218,13 +2218,13 @@ namespace SmartRoomFinder
                     RoomResources = contact.Comments,
                     Address = AddressFind(contact.StreetAddress, contact.OfficeLocation),
                     MobileNumber = contact.BusinessTelephoneNumber,
-                    Exchange = contact1
+                    Exchange = entry
                 };
                 return model;
             }
         }
 
-        private void GetEgtcList()
+        private void GetLocationList()
         {
             // FloorIndex is set while IsOutlook is still false, so it can trigger the Location
             // reset first. The worker then rebuilds RoomCollection.
@@ -2266,7 +2266,7 @@ namespace SmartRoomFinder
         /// </summary>
         /// <param name="num"></param>
         /// <returns></returns>
-        private string convertrealWord(int num)
+        private string GetOrdinal(int num)
         {
             switch (num)
             {
@@ -2290,7 +2290,7 @@ namespace SmartRoomFinder
             return num + string.Empty;
         }
 
-        internal void ValidateViewModelTo(bool p)
+        internal void ValidateViewModelTo(bool reset)
         {
             if (!ExpertMode)
             {
