@@ -441,7 +441,6 @@ namespace SmartRoomFinder
                 {
                     AvailableRooms = null;
                 }
-                _meeting = value;
                 if (value != null)
                 {
                     SettingMeetingTime();
@@ -909,7 +908,7 @@ namespace SmartRoomFinder
                 // flag affects one assignment only and then resets to true.
                 if (_isInternal)
                 {
-                    IsAdvanced = value > 0 ? true : false;
+                    IsAdvanced = value > 0;
                 }
                 OnPropertyChange("FilteredRoomCount");
                 _isInternal = true;
@@ -959,14 +958,13 @@ namespace SmartRoomFinder
                     List<Vector> slots = SelectedRoom.AvailableSlotsList[SelectedMeeting.StartTime];
                     if (slots.Count > 0)
                     {
-                        List<Vector> slotSrc = slots;
                         SelectedRoom.AvailableFreeSlots.Clear();
-                        for (int i = 0; i < slotSrc.Count; i++)
+                        for (int i = 0; i < slots.Count; i++)
                         {
                             // Slot X/Y are relative to the sliced window. Adding the stored start
                             // index for that day turns them into minute offsets from midnight of
                             // SelectedMeeting.StartTime.
-                            SelectedRoom.AvailableFreeSlots.Add(new MeetingSlots(slotSrc[i].X + SelectedRoom.CurrentStartIndex[SelectedMeeting.StartTime], slotSrc[i].Y + SelectedRoom.CurrentStartIndex[SelectedMeeting.StartTime], SelectedMeeting.StartTime, (GetMeetingTimeSpan())));
+                            SelectedRoom.AvailableFreeSlots.Add(new MeetingSlots(slots[i].X + SelectedRoom.CurrentStartIndex[SelectedMeeting.StartTime], slots[i].Y + SelectedRoom.CurrentStartIndex[SelectedMeeting.StartTime], SelectedMeeting.StartTime, GetMeetingTimeSpan()));
                         }
                         if (SelectedRoom.AvailableFreeSlots.Count > 0)
                         {
@@ -1644,7 +1642,6 @@ namespace SmartRoomFinder
                 }
                 SearchBetween = string.Empty;
                 ObservableCollection<RoomModel> availableRooms = new ObservableCollection<RoomModel>();
-                DateTime start = DateTime.Now;
                 AsyncMove = false;
                 AvailableRooms = null;
                 IsRoomAvailable = true;
@@ -1658,14 +1655,13 @@ namespace SmartRoomFinder
                     {
                         SearchCancel = false;
                         // In normal mode this writes the chosen dates back to the Outlook item.
-                        // The free/busy queries below read start1 and end from the item.
+                        // The free/busy queries below read start and end from the item.
                         ValidateViewModelTo(true);
                         AppointmentItem sItem = (AppointmentItem)_outlookItem;
                         NameSpace ns = Globals.ThisAddIn.Application.GetNamespace("MAPI");
                         ns.Logon(Missing.Value, Missing.Value, Missing.Value, Missing.Value);
-                        DateTime start1 = sItem.Start;
+                        DateTime start = sItem.Start;
                         DateTime end = sItem.End;
-                        string result = string.Empty;
                         ObservableCollection<RoomModel> roomcollection = RoomCollection;
                         if (_advancedSearchRooms != null)
                         {
@@ -1679,18 +1675,15 @@ namespace SmartRoomFinder
                                 // finishes before the loop stops.
                                 if (!SearchCancel)
                                 {
-                                    bool result1 = AppointmentHelper.GetFreeBusy(roomcollection[cnt].Exchange, start1, end);
-                                    if (result1)
+                                    if (AppointmentHelper.GetFreeBusy(roomcollection[cnt].Exchange, start, end))
                                     {
                                         availableRooms.Add(roomcollection[cnt]);
-                                        result += ";;";
                                     }
                                 }
                                 else
                                 {
                                     availableRooms.Clear();
                                     _availableRoom = null;
-                                    e.Cancel = true;
                                     e.Cancel = true;
                                     break;
                                 }
@@ -1835,7 +1828,7 @@ namespace SmartRoomFinder
                 ICollectionView v = CollectionViewSource.GetDefaultView(RoomCollection);
                 v.Filter = FloorFilter;
                 e.Result = v;
-                foreach (RoomModel model in (e.Result as ICollectionView).OfType<RoomModel>())
+                foreach (RoomModel model in v.OfType<RoomModel>())
                 {
                     AdvancedSearchRooms.Add(model);
                 }
@@ -1887,11 +1880,11 @@ namespace SmartRoomFinder
             }
             e.Result = v;
             // If the site filter matches nothing, the previous RoomCollection is left in place.
-            if (!(e.Result as ICollectionView).IsEmpty)
+            if (!v.IsEmpty)
             {
                 RoomCollection = null;
                 RoomCollection = new ObservableCollection<RoomModel>();
-                foreach (RoomModel model in (e.Result as ICollectionView).OfType<RoomModel>())
+                foreach (RoomModel model in v.OfType<RoomModel>())
                 {
                     RoomCollection.Add(model);
                 }
@@ -2052,8 +2045,7 @@ namespace SmartRoomFinder
                             Exchange = _snd.Recipients[contactIndex].AddressEntry
                         };
                         model.DemandInformation();
-                        RoomModel data = model;
-                        RoomCollection.Add(data);
+                        RoomCollection.Add(model);
                         _advancedSearchRooms = null;
                     }
                 }
